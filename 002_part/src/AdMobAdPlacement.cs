@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+public enum AdMobAdPlacement
+{
+	TopLeft,
+	TopCenter,
+	TopRight,
+	Centered,
+	BottomLeft,
+	BottomCenter,
+	BottomRight
+} 
