@@ -141,20 +141,20 @@ public class EventListener : MonoBehaviour
         {
             case ProductClass.Moto:
                 GameBuyKey = "Moto_" + product.Index.ToString();
-                GameAmount = StaticConfig.Moto[product.Index].Price;
+                GameAmount = StaticConfig.Moto[product.Index].Price.ToString();
                 break;
             case ProductClass.Road:
             case ProductClass.RoadOne:
                 GameBuyKey = "Road_" + product.Index.ToString();
-                GameAmount = StaticConfig.Road[product.Index].Price;
+                GameAmount = StaticConfig.Road[product.Index].Price.ToString();
                 break;
             case ProductClass.RoadAll:
                 GameBuyKey = "Road_88";
-                GameAmount = StaticConfig.RoadAll.Price;
+                GameAmount = StaticConfig.RoadAll.Price.ToString();
                 break;
             case ProductClass.Prop:
 			GameBuyKey = "Props_" + (product.Index+1).ToString();
-			GameAmount = StaticConfig.Prop[product.Index].Price;
+			GameAmount = StaticConfig.Prop[product.Index].Price.ToString();
                 break;
             default:
                 break;

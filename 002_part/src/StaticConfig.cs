@@ -184,6 +184,44 @@ public class StaticConfig : MonoBehaviour
         return false;
     }
     
+    /// <summary>
+    /// Saves the prices that the store answered, one product class under each key; bikes and prop packs
+    /// are joined with '|' in index order.
+    /// </summary>
+    public static void StorePrices()
+    {
+        string[] motoPrices = new string[Moto.Length];
+        for (int i = 0; i < Moto.Length; i++) motoPrices[i] = Moto[i].FormattedPrice;
+        string[] propPrices = new string[Prop.Length];
+        for (int i = 0; i < Prop.Length; i++) propPrices[i] = Prop[i].FormattedPrice;
+        GameDataSys.SetString(GameDataKey.motoUnlockPriceText.ToString(), string.Join("|", motoPrices));
+        GameDataSys.SetString(GameDataKey.propUnlockPriceText.ToString(), string.Join("|", propPrices));
+        GameDataSys.SetString(GameDataKey.roadUnlockPriceText.ToString(), RoadOne.FormattedPrice);
+        GameDataSys.SetString(GameDataKey.roadAllUnlockPriceText.ToString(), RoadAll.FormattedPrice);
+        GameDataSys.Flush();
+    }
+
+    /// <summary>
+    /// Puts back the store's prices saved by StorePrices over the configured ones.
+    /// </summary>
+    public static void LoadStoredPrices()
+    {
+        string[] motoPrices = GameDataSys.GetString(GameDataKey.motoUnlockPriceText.ToString(), string.Empty).Split('|');
+        for (int i = 0; i < Moto.Length && i < motoPrices.Length; i++)
+        {
+            if (!string.IsNullOrEmpty(motoPrices[i])) Moto[i].FormattedPrice = motoPrices[i];
+        }
+        string[] propPrices = GameDataSys.GetString(GameDataKey.propUnlockPriceText.ToString(), string.Empty).Split('|');
+        for (int i = 0; i < Prop.Length && i < propPrices.Length; i++)
+        {
+            if (!string.IsNullOrEmpty(propPrices[i])) Prop[i].FormattedPrice = propPrices[i];
+        }
+        string roadPrice = GameDataSys.GetString(GameDataKey.roadUnlockPriceText.ToString(), string.Empty);
+        if (!string.IsNullOrEmpty(roadPrice)) RoadOne.FormattedPrice = roadPrice;
+        string roadAllPrice = GameDataSys.GetString(GameDataKey.roadAllUnlockPriceText.ToString(), string.Empty);
+        if (!string.IsNullOrEmpty(roadAllPrice)) RoadAll.FormattedPrice = roadAllPrice;
+    }
+
     public static void ReadConfig()
     {
         if (Moto != null && Road != null) return;

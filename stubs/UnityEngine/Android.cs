@@ -1,0 +1,31 @@
+// Stand-in for Unity's Android bridge (AndroidJavaClass, AndroidJavaObject) and for the game's Android
+// activity behind UnityPlayer.currentActivity. The activity prints each call. Its store answers every
+// callPurchase as a store does when nothing was paid: PurchaseFailedEvent to the scene object EventListener.
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+        protected readonly string className;
+        public AndroidJavaObject(string className) { this.className = className; }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("currentActivity");
+            return default(T);
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            Engine.Print("activity." + methodName + "(" + string.Join(", ", args) + ")");
+            if (className == "currentActivity" && methodName == "callPurchase")
+            {
+                Engine.SendMessageLater("EventListener", "PurchaseFailedEvent", string.Empty);
+            }
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
