@@ -50,7 +50,7 @@ static class Host
 		Event.Set(EventType.MouseDown, new Vector2(x, y));
 		Engine.Frame();
 		Event.Set(EventType.MouseUp, new Vector2(x, y));
-		Engine.Frame();
+		Frames(2);
 	}
 
 	public static void Drag(float x1, float x2, float y)

@@ -250,7 +250,7 @@ namespace UnityEngine
         public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0f; }
     }
 
-    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint, Used }
 
     public class Event
     {

@@ -1,6 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI. Nothing is rendered: DrawTexture, Label, Button and ModalWindow
 // record what was drawn this frame (GUI.drawn) for the host to print. A button returns true when this
-// frame's mouse-up and the press before it both fall in its rect; while a modal window is up, only the
+// frame's mouse-up and the press before it both fall in its rect, and uses the event; while a modal window is up, only the
 // controls inside it answer.
 using System.Collections.Generic;
 
@@ -67,7 +67,10 @@ namespace UnityEngine
             drawn.Add("button " + Name(image) + " " + position + (string.IsNullOrEmpty(text) ? "" : " " + text));
             if (GUIUtility.hasModalWindow && !insideModal) return false;
             Event e = Event.current;
-            return e.type == EventType.MouseUp && position.Contains(e.mousePosition) && position.Contains(Event.pressPosition);
+            if (e.type != EventType.MouseUp || !position.Contains(e.mousePosition) || !position.Contains(Event.pressPosition)) return false;
+            // The button uses the event, so no control drawn after it sees the same tap.
+            e.type = EventType.Used;
+            return true;
         }
 
         public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, GUIContent content)
