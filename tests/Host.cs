@@ -29,6 +29,9 @@ static class Host
 		}
 		// What a new process would not remember.
 		CheckForUpdates.hasNewVersion = false;
+		StaticConfig.Moto = null;
+		StaticConfig.Road = null;
+		Config.currentRoadProductId = 0;
 		GUIShowInfo.Hide();
 		GUIShowInfo.determineShowRateUs = false;
 		Config.showAdWhileIdle = true;

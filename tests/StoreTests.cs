@@ -29,8 +29,6 @@ public class StoreTests
 		Assert.Equal("EUR0", StaticConfig.Moto[1].FormattedPrice);
 		Assert.Equal("EUR11", StaticConfig.Road[5].FormattedPrice);
 
-		StaticConfig.Moto = null;
-		StaticConfig.Road = null;
 		Host.Start(data);
 		Assert.Equal("EUR5", StaticConfig.Prop[0].FormattedPrice);
 		Assert.Equal("EUR11", StaticConfig.RoadOne.FormattedPrice);
@@ -43,8 +41,6 @@ public class StoreTests
 		string data = Host.Start();
 		Send("IABQueryFinishEvent", Prices(12));
 		Assert.Equal("EUR0", StaticConfig.Moto[1].FormattedPrice);
-		StaticConfig.Moto = null;
-		StaticConfig.Road = null;
 		Host.Start(data);
 		Assert.Equal("$0.99", StaticConfig.Moto[1].FormattedPrice);
 	}

@@ -155,9 +155,10 @@ namespace UnityEngine
         static void DestroyComponent(Component c, bool active)
         {
             MonoBehaviour mb = c as MonoBehaviour;
+            bool awoken = mb != null && mb.awoken;
             c.destroyed = true;
             c.gameObject.components.Remove(c);
-            if (mb != null && mb.awoken)
+            if (awoken)
             {
                 if (active && mb.enabled) Call(mb, "OnDisable", null);
                 Call(mb, "OnDestroy", null);
