@@ -41,6 +41,7 @@ public static class Program
 			case "click":
 				Mouse(EventType.MouseDown, F(w[1]), F(w[2]));
 				Mouse(EventType.MouseUp, F(w[1]), F(w[2]));
+				Frame();
 				return true;
 			case "drag":
 				Mouse(EventType.MouseDown, F(w[1]), F(w[2]));

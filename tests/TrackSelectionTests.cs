@@ -77,6 +77,20 @@ public class TrackSelectionTests
 	}
 
 	[Fact]
+	public void ABoughtTrackShowsItsUnlockedDescription()
+	{
+		Host.Start();
+		OpenTracks();
+		Host.Drag(900, 600, 120);
+		Host.Click(1000, 530);
+		Host.Click(600, 490);
+		GameObject.Find("EventListener").SendMessage("PurchaseSuccessEvent", "road_one|o5");
+		Host.Click(640, 490);
+		Assert.True(Host.Drew("label (40, 620, 1200, 150) 沙漠峡谷，2圈。"));
+		Assert.False(Host.Drew("立即解锁"));
+	}
+
+	[Fact]
 	public void UnlockAllAsksForTheAllTracksProduct()
 	{
 		Host.Start();

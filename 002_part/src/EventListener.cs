@@ -133,6 +133,7 @@ public class EventListener : MonoBehaviour
             default:
                 break;
         }
+        GUISelectRoad.UnlockedRoad();
         GameDataSys.Flush();
         //购买成功，数据统计
         string GameBuyKey = string.Empty;

@@ -76,7 +76,7 @@ public class EventListenerIAB : MonoBehaviour
 		default:
 			break;
 		}
-		
+		GUISelectRoad.UnlockedRoad();
 		GameDataSys.Flush();
 		
 		string stringTemp = "";
