@@ -38,8 +38,13 @@ public class HomePageTests
 	public void SoundSwitchIsSavedAcrossARestart()
 	{
 		string data = Host.Start();
+		AudioSource music = Scene.Find("GameSounds").transform.GetComponentsInChildren<AudioSource>()[0];
+		Assert.True(music.isPlaying);
 		Host.Click(100, 738);
 		Assert.False(Config.isPlaySound);
+		Assert.False(music.isPlaying);
+		GameSounds.PlayBackgroundMusic();
+		Assert.False(music.isPlaying);
 		Host.Start(data);
 		Assert.False(Config.isPlaySound);
 		Assert.True(Host.Drew("button GUIHomePage.homepage_btn_sound_off"));

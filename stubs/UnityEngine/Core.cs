@@ -120,7 +120,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -294,7 +293,7 @@ namespace UnityEngine
             set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -332,8 +331,5 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
     }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, MiddleLeft, MiddleCenter, LowerRight }
+    public enum TextAnchor { MiddleLeft, MiddleCenter, LowerRight }
 
     public enum FontStyle { Normal, Bold, Italic }
 
