@@ -238,17 +238,16 @@ namespace UnityEngine
     public static class Input
     {
         static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        static Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 acceleration { get; set; }
 
-        internal static void Clear() { keys.Clear(); axes.Clear(); acceleration = Vector3.zero; Event.Set(EventType.Repaint, new Vector2()); }
+        internal static void Clear() { keys.Clear(); acceleration = Vector3.zero; Event.Set(EventType.Repaint, new Vector2()); }
         internal static void EndFrame() { keys.Clear(); Event.Set(EventType.Repaint, Event.current.mousePosition); }
 
         /// <summary>The host presses a key for the next frame.</summary>
         public static void PressKey(KeyCode key) { keys.Add(key); }
-        public static void SetAxis(string axis, float value) { axes[axis] = value; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0f; }
+        /// <summary>The editor's keyboard axes; a device has none.</summary>
+        public static float GetAxis(string axis) { return 0f; }
     }
 
     public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint, Used }
@@ -315,7 +314,7 @@ namespace UnityEngine
     {
         internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
         /// <summary>The game's Resources folder, copied beside the built assembly.</summary>
-        public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>The host registers a prefab or an asset under its Resources path; a prefab leaves the scene.</summary>
         public static void Register(string path, Object asset)
