@@ -1,9 +1,11 @@
 #!/usr/bin/env python3
 """Stand-in for the game's server: serves the update file that CheckForUpdates reads and records the
 purchase records that RecordBuyToHZ sends (GET /record/orders lists them, one JSON object a line).
-The game's addresses name the host updates.example; an /etc/hosts line points it at this machine.
-Usage: python3 stubs/server.py [PORT]   (default 80)"""
+It speaks HTTPS only, as the game asks it. The game's addresses name the host updates.example; an
+/etc/hosts line points it at this machine, whose trusted certificates hold CERT.
+Usage: python3 stubs/server.py CERT KEY [PORT]   (default 443)"""
 import json
+import ssl
 import sys
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
@@ -48,5 +50,9 @@ class Handler(BaseHTTPRequestHandler):
 
 
 if __name__ == "__main__":
-    port = int(sys.argv[1]) if len(sys.argv) > 1 else 80
-    ThreadingHTTPServer(("127.0.0.1", port), Handler).serve_forever()
+    port = int(sys.argv[3]) if len(sys.argv) > 3 else 443
+    server = ThreadingHTTPServer(("127.0.0.1", port), Handler)
+    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    context.load_cert_chain(sys.argv[1], sys.argv[2])
+    server.socket = context.wrap_socket(server.socket, server_side=True)
+    server.serve_forever()

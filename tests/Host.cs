@@ -111,6 +111,6 @@ static class Host
 
 	public static string ServerOrders()
 	{
-		return new WebClient().DownloadString("http://updates.example/record/orders");
+		return new WebClient().DownloadString("https://updates.example/record/orders");
 	}
 }

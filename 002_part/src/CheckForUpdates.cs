@@ -11,7 +11,7 @@ public class CheckForUpdates : MonoBehaviour
     public static string desc=string.Empty;
     public static string version=string.Empty;
 	public static bool hasNewVersion=false;
-	private static string uriString="http://updates.example/update/moto_gp_update.xml";
+	private static string uriString="https://updates.example/update/moto_gp_update.xml";
 	private static string nodePathName="google_iab";
 
 	void Start()

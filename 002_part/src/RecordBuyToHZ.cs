@@ -7,7 +7,7 @@ using System.Net;
 /// </summary>
 public class RecordBuyToHZ : MonoBehaviour
 {
-	private static string uriString = "http://updates.example/record/buy";
+	private static string uriString = "https://updates.example/record/buy";
 
 	public void RecordOrderToHZ(string orderId, string amount, string key)
 	{
