@@ -23,6 +23,26 @@ public class HomePageTests
 	}
 
 	[Fact]
+	public void ADebugBuildTurnsOnTheActivitysDebugModeOnlyOnAndroid()
+	{
+		Debug.isDebugBuild = true;
+		try
+		{
+			Host.Start();
+			Assert.True(Host.Printed("activity.setDebug(True)"));
+			Application.platform = RuntimePlatform.WindowsEditor;
+			Host.Start();
+			Assert.Empty(Engine.errors);
+			Assert.True(Host.Drew("IAB v1.0.0"));
+		}
+		finally
+		{
+			Debug.isDebugBuild = false;
+			Application.platform = RuntimePlatform.Android;
+		}
+	}
+
+	[Fact]
 	public void FirstGiftIsNotGivenOverSavedCounts()
 	{
 		string data = Host.NewData();

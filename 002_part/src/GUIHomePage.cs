@@ -79,9 +79,9 @@ public class GUIHomePage : MonoBehaviour
         GUIConfig.GetGUIConfig();
         Config.LoadConfig();
 
-        // Debug builds turn on the Android activity's debug mode through JNI; this runs only on
-        // Android.
-        if (Debug.isDebugBuild)
+        // Debug builds turn on the Android activity's debug mode through JNI, which is there only
+        // on Android.
+        if (Debug.isDebugBuild && Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
