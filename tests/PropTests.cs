@@ -78,5 +78,13 @@ public class PropTests
 		Host.Frames(40);
 		Assert.False(shield.activeSelf);
 		Assert.Equal(-1f, Overshield.aliveTime);
+
+		// A second shield picked up while the first one explodes lasts its own time.
+		Overshield.Add(5f);
+		shield.SetActive(true);
+		Host.Frames(60);
+		Overshield.Add(5f);
+		Host.Frames(40);
+		Assert.True(shield.activeSelf);
 	}
 }

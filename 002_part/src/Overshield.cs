@@ -29,6 +29,7 @@ public class Overshield : MonoBehaviour
         aliveTime = 0;
 
         bomp = false;
+        isBombing = false;
     }
 
     void Update()
