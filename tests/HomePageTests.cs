@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,23 @@ public class HomePageTests
 		Engine.Reset(data);
 		Assert.Equal(3, GameDataSys.GetInt("missileCount", 0));
 		Assert.Equal(3, GameDataSys.GetInt("nitrogenCount", 0));
+	}
+
+	[Fact]
+	public void ConfigReadsTheSameOnADeviceWithDecimalCommas()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Host.Start();
+			Assert.Equal(0.5f, StaticConfig.Road[0].HeadmostMotoPosition.y);
+			Assert.Equal(4.99f, StaticConfig.RoadAll.Price);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Xml.Linq;
 
@@ -318,16 +319,16 @@ public class StaticConfig : MonoBehaviour
             if (smallMapElement != null)
             {
                 strings = smallMapElement.Attribute("Position").Value.Split(new char[] { ',' });
-                Road[i].SmallMapPosition = new Vector3(float.Parse(strings[0]), float.Parse(strings[1]), float.Parse(strings[2]));
+                Road[i].SmallMapPosition = new Vector3(float.Parse(strings[0], CultureInfo.InvariantCulture), float.Parse(strings[1], CultureInfo.InvariantCulture), float.Parse(strings[2], CultureInfo.InvariantCulture));
                 strings = smallMapElement.Attribute("Size").Value.Split(new char[] { ',' });
-                Road[i].SmallMapSize = new Vector2(float.Parse(strings[0]), float.Parse(strings[1]));
+                Road[i].SmallMapSize = new Vector2(float.Parse(strings[0], CultureInfo.InvariantCulture), float.Parse(strings[1], CultureInfo.InvariantCulture));
             }            
             XElement headmostMotoElement = roadElement.Element("HeadmostMoto");
             string[] position = headmostMotoElement.Attribute("Position").Value.Split(new char[] { ',' });
             string[] rotation = headmostMotoElement.Attribute("Rotation").Value.Split(new char[] { ',' });
             if (position.Length != 3 || rotation.Length != 3) Debug.LogError("Config error in " + roadElement.Name);
-            Road[i].HeadmostMotoPosition = new Vector3(float.Parse(position[0]), float.Parse(position[1]), float.Parse(position[2]));
-            Road[i].HeadmostMotoRotation = Quaternion.Euler(float.Parse(rotation[0]), float.Parse(rotation[1]), float.Parse(rotation[2]));
+            Road[i].HeadmostMotoPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture), float.Parse(position[1], CultureInfo.InvariantCulture), float.Parse(position[2], CultureInfo.InvariantCulture));
+            Road[i].HeadmostMotoRotation = Quaternion.Euler(float.Parse(rotation[0], CultureInfo.InvariantCulture), float.Parse(rotation[1], CultureInfo.InvariantCulture), float.Parse(rotation[2], CultureInfo.InvariantCulture));
             XElement computerMotoElement = roadElement.Element("ComputerMoto");
             Road[i].Difficulty = new int[3];
             Road[i].Difficulty[0] = int.Parse(computerMotoElement.Attribute("Difficulty").Value.Split(new char[] { ',' })[0]);
@@ -374,20 +375,20 @@ public class StaticConfig : MonoBehaviour
                 continue;
             }
             Moto[i].PayCode = motoElement.Attribute("Code").Value;
-            Moto[i].Price = float.Parse(motoElement.Attribute(priceString).Value);            
+            Moto[i].Price = float.Parse(motoElement.Attribute(priceString).Value, CultureInfo.InvariantCulture);            
             Moto[i].FormattedPrice = currencyString + motoElement.Attribute(priceString).Value;
         }
         
         roadRoot = configFile.Root.Element("saidao");        
         if (roadRoot.Attribute(priceString) != null)
         {
-            RoadOne.Price = float.Parse(roadRoot.Attribute(priceString).Value);
+            RoadOne.Price = float.Parse(roadRoot.Attribute(priceString).Value, CultureInfo.InvariantCulture);
             RoadOne.PayCode = roadRoot.Attribute("Code").Value;
             RoadOne.FormattedPrice = currencyString + roadRoot.Attribute(priceString).Value;
         }        
         if (roadRoot.Attribute(priceAllString) != null)
         {
-            RoadAll.Price = float.Parse(roadRoot.Attribute(priceAllString).Value);
+            RoadAll.Price = float.Parse(roadRoot.Attribute(priceAllString).Value, CultureInfo.InvariantCulture);
             RoadAll.PayCode = roadRoot.Attribute("CodeAll").Value;            
             RoadAll.FormattedPrice = currencyString + roadRoot.Attribute(priceAllString).Value;
         }        
@@ -399,7 +400,7 @@ public class StaticConfig : MonoBehaviour
                 continue;
             }
             Road[i].PayCode = roadElement.Attribute("Code").Value;
-            Road[i].Price = float.Parse(roadElement.Attribute(priceString).Value);
+            Road[i].Price = float.Parse(roadElement.Attribute(priceString).Value, CultureInfo.InvariantCulture);
             Road[i].FormattedPrice = currencyString + roadElement.Attribute(priceString).Value;
         }
         
@@ -415,7 +416,7 @@ public class StaticConfig : MonoBehaviour
             }
             
             Prop[i].PayCode = propElement.Attribute("Code").Value;
-            Prop[i].Price = float.Parse(propElement.Attribute(priceString).Value);            
+            Prop[i].Price = float.Parse(propElement.Attribute(priceString).Value, CultureInfo.InvariantCulture);            
             Prop[i].FormattedPrice = currencyString + propElement.Attribute(priceString).Value;            
         }        
     }
