@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using UnityEngine;
 using Xunit;
 
@@ -125,8 +126,9 @@ public class InfoAdAndDataTests
 		string secret = StringEncryption.Encrypt(text, "my key");
 		Assert.NotEqual(text, secret);
 		Assert.Equal(text, StringEncryption.Decrypt(secret, "my key"));
-		Assert.StartsWith("Wrong Input.", StringEncryption.Decrypt(secret, "other key"));
+		Assert.Throws<CryptographicException>(() => StringEncryption.Decrypt(secret, "other key"));
 		Assert.Equal(text, StringEncryption.Decrypt(StringEncryption.Encrypt(text)));
+		Assert.Throws<CryptographicException>(() => StringEncryption.Decrypt("not base64"));
 
 		string encoded = StaticConfig.encodeString("Moto 123");
 		Assert.NotEqual("Moto 123", encoded);

@@ -15,9 +15,9 @@ public class StringEncryption
         {
             return Encrypt(strToEncrypt, _key);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return "Wrong Input. " + ex.Message;
+            throw;
         }
     }
     public static string Decrypt(string strEncrypted)
@@ -26,9 +26,9 @@ public class StringEncryption
         {
             return Decrypt(strEncrypted, _key);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return "Wrong Input. " + ex.Message;
+            throw;
         }
     }
     /// <summary>
@@ -73,7 +73,7 @@ public class StringEncryption
         }
         catch (Exception ex)
         {
-            return "Wrong Input. " + ex.Message;
+            throw new CryptographicException("Wrong Input. " + ex.Message, ex);
         }
     }
     /// <summary>
@@ -100,7 +100,7 @@ public class StringEncryption
         }
         catch (Exception ex)
         {
-            return "Wrong Input. " + ex.Message;
+            throw new CryptographicException("Wrong Input. " + ex.Message, ex);
         }
     }
 }
