@@ -61,7 +61,7 @@ public class InfoAdAndDataTests
 		GUIShowInfo.determineShowRateUs = true;
 		Host.Frames(1);
 		Assert.True(GUIShowInfo.isShowRateUs);
-		Assert.Equal(14, GameDataSys.GetInt("nextPlayCountShowRateUs", 0));
+		Assert.Equal(9, GameDataSys.GetInt("nextPlayCountShowRateUs", 0));
 		Host.Click(330, 640);
 		Assert.False(GUIShowInfo.isShowRateUs);
 

@@ -94,7 +94,7 @@ public class GUIShowInfo : MonoBehaviour
 					{
 						if(i>playCount)
 						{
-							nextPlayCount=playCount+i;
+							nextPlayCount=i;
 							break;
 						}
 					}
