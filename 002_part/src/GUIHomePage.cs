@@ -186,6 +186,9 @@ public class GUIHomePage : MonoBehaviour
     {
         recommendCorner = recommend1;
         recommendQuit = recommend2;
+        // New images are sized again on their next draw.
+        rectImageCorner.width = 0;
+        rectImageRecommend.width = 0;
     }
 
 
@@ -348,8 +351,8 @@ public class GUIHomePage : MonoBehaviour
         //左上角推荐
         if (recommendCorner != null)
         {
-            // The corner rect is sized lazily on the first draw, since the promoted image arrives
-            // later through RefreshEvent; a width under 1 means not yet sized.
+            // The corner rect is sized lazily on the first draw after each RefreshEvent, which
+            // delivers the promoted image; a width under 1 means not yet sized.
             if (rectImageCorner.width < 1)
             {
                 rectImageCorner = new Rect(0, 0, recommendCorner.width * GUIConfig.scalingY, recommendCorner.height * GUIConfig.scalingY);
