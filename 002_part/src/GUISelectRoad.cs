@@ -842,9 +842,11 @@ public class GUISelectRoad : MonoBehaviour
 
         // The purchase is handed to a callPurchase method on the current Android activity, so this
         // path works only on Android.
-        AndroidJavaClass jcActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject joActivity = jcActivity.GetStatic<AndroidJavaObject>("currentActivity");
-        joActivity.Call("callPurchase", id, name, price);
+        using (AndroidJavaClass jcActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject joActivity = jcActivity.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            joActivity.Call("callPurchase", id, name, price);
+        }
     }
 
     private void RestorePurchases()

@@ -4,7 +4,7 @@
 // As in Unity, the bridge is there only on Android: elsewhere making a Java object throws.
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className)
@@ -27,6 +27,8 @@ namespace UnityEngine
                 Engine.SendMessageLater("EventListener", "PurchaseFailedEvent", string.Empty);
             }
         }
+
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
