@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Stand-in for the game's server: serves the update file that CheckForUpdates reads and records the
 purchase records that RecordBuyToHZ sends (GET /record/orders lists them, one JSON object a line).
-It speaks HTTPS only, as the game asks it. The game's addresses name the host updates.example; an
+It speaks HTTPS only, as the game's addresses name it. They name the host updates.example; an
 /etc/hosts line points it at this machine, whose trusted certificates hold CERT.
 Usage: python3 stubs/server.py CERT KEY [PORT]   (default 443)"""
 import json
