@@ -64,12 +64,15 @@ public class StringEncryption
             byte[] byteHash, byteBuff;
             string strTempKey = strKey;
             byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strTempKey));
+            hashMD5.Clear();
             hashMD5 = null;
             des.Key = byteHash;
             des.Mode = CipherMode.ECB;
             byteBuff = Encoding.UTF8.GetBytes(strToEncrypt);
             //using UTF-8 to encode
-            return Convert.ToBase64String(des.CreateEncryptor().TransformFinalBlock(byteBuff, 0, byteBuff.Length));
+            using (des)
+            using (ICryptoTransform encryptor = des.CreateEncryptor())
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(byteBuff, 0, byteBuff.Length));
         }
         catch (Exception ex)
         {
@@ -90,11 +93,15 @@ public class StringEncryption
             byte[] byteHash, byteBuff;
             string strTempKey = strKey;
             byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strTempKey));
+            hashMD5.Clear();
             hashMD5 = null;
             des.Key = byteHash;
             des.Mode = CipherMode.ECB;
             byteBuff = Convert.FromBase64String(strEncrypted);
-            string strDecrypted = Encoding.UTF8.GetString(des.CreateDecryptor().TransformFinalBlock(byteBuff, 0, byteBuff.Length));
+            string strDecrypted;
+            using (des)
+            using (ICryptoTransform decryptor = des.CreateDecryptor())
+                strDecrypted = Encoding.UTF8.GetString(decryptor.TransformFinalBlock(byteBuff, 0, byteBuff.Length));
             des = null;
             return strDecrypted;
         }
