@@ -96,20 +96,20 @@ public class EventListener : MonoBehaviour
         switch(product.ProductClass)
         {
             case ProductClass.Moto:
-                Config.motoLockStatus |= (1 << (product.Index & 31));
+                Config.motoLockStatus |= (1 << product.Index);
                 GameDataSys.SetInt(GameDataKey.motoLockStatus.ToString(), Config.motoLockStatus);
                 GUIShowInfo.Show(string.Format(Language.buyMotoScuess, product.Name), true);
                 break;
 			case ProductClass.Road:
 			case ProductClass.RoadOne:
-                Config.roadLockStatus |= (1 << (product.Index & 31));
+                Config.roadLockStatus |= (1 << product.Index);
                 GUIShowInfo.Show(string.Format(Language.buyRoadScuess, product.Name), true);
                 GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
                 break;
             case ProductClass.RoadAll:
                 for (int i = 0; i < StaticConfig.roadCount; i++)
                 {
-                    Config.roadLockStatus |= (1 << (i & 31));
+                    Config.roadLockStatus |= (1 << i);
                 }
                 GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
                 GUIShowInfo.Show(Language.buyAllRoadScuess, true);

@@ -114,8 +114,8 @@ public class GameDeployment
 	/// </summary>
 	private static void CreateComputerMotos ()
 	{
-		float xMove = vDistance * Mathf.Sin (0.017453292f * headmostMotoRotation.eulerAngles.y);
-		float zMove = vDistance * Mathf.Cos (0.017453292f * headmostMotoRotation.eulerAngles.y);
+		float xMove = vDistance * Mathf.Sin (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y);
+		float zMove = vDistance * Mathf.Cos (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y);
 		Vector3 position = Vector3.zero;
 		computerMotoType.Clear();
 		GetComputerMotoType();
@@ -160,7 +160,7 @@ public class GameDeployment
 			position = headmostMotoPosition - new Vector3 (xMove, 0f, zMove) * i;
 			if (i % 2 == 1)
 			{
-				position += new Vector3 (hDistance * Mathf.Cos (0.017453292f * headmostMotoRotation.eulerAngles.y), 0, -hDistance * Mathf.Sin (0.017453292f * headmostMotoRotation.eulerAngles.y));
+				position += new Vector3 (hDistance * Mathf.Cos (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y), 0, -hDistance * Mathf.Sin (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y));
 			}
 			
 			GameObject objMoto = UnityEngine.Object.Instantiate (thisMoto, position, headmostMotoRotation) as GameObject;
@@ -193,12 +193,12 @@ public class GameDeployment
 	/// </summary>
 	private static void CreatePlayerMoto ()
 	{
-		float xMove = vDistance * Mathf.Sin (0.017453292f * headmostMotoRotation.eulerAngles.y);
-		float zMove = vDistance * Mathf.Cos (0.017453292f * headmostMotoRotation.eulerAngles.y);
+		float xMove = vDistance * Mathf.Sin (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y);
+		float zMove = vDistance * Mathf.Cos (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y);
 		Vector3 position = headmostMotoPosition - new Vector3 (xMove, 0f, zMove) * computerMotoCount;
 		if (computerMotoCount % 2 == 1)
 		{
-			position += new Vector3 (hDistance * Mathf.Cos (0.017453292f * headmostMotoRotation.eulerAngles.y), 0, -hDistance * Mathf.Sin (0.017453292f * headmostMotoRotation.eulerAngles.y));
+			position += new Vector3 (hDistance * Mathf.Cos (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y), 0, -hDistance * Mathf.Sin (Mathf.Deg2Rad * headmostMotoRotation.eulerAngles.y));
 		}
 		
 		UnityEngine.Object thisMoto = Resources.Load (string.Format ("Moto/motuo_{0:00}", Config.selectedMoto + 1));
