@@ -106,8 +106,7 @@ public class AdMob : MonoBehaviour
 
 	public static bool isInterstitalReady()
 	{
-		bool result=false;
-		result=AdMobAndroid.isInterstitalReady();
+		bool result=AdMobAndroid.isInterstitalReady();
 		if (Debug.isDebugBuild && result)
 		{
 			Debug.Log("isInterstitalReady = true");

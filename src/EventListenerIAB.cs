@@ -21,11 +21,10 @@ public class EventListenerIAB : MonoBehaviour
 			GUIShowInfo.Show(Language.buyFailed, true);
 			return;
 		}
-		string[] strTemp = info.Split('|');
-		string orderNumber = strTemp[0];
-		string transactionId = strTemp[1];
+		string[] itemAndOrder = info.Split('|');
+		string productId = itemAndOrder[0];
+		string transactionId = itemAndOrder[1];
 		
-		string productId = orderNumber;
 		if (Debug.isDebugBuild)
 		{
 			productId = Config.currentBuyProductId;

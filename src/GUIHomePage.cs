@@ -157,7 +157,7 @@ public class GUIHomePage : MonoBehaviour
         // First-run setup. The -100 default marks a key that was never saved, so the starting 3
         // missiles and 3 boosts are granted only when both counts are absent, and existing counts
         // are never overwritten.
-        if (GameDataSys.GetBool(GameDataKey.isFirstPlay.ToString(), true) == true)
+        if (GameDataSys.GetBool(GameDataKey.isFirstPlay.ToString(), true))
         {
             GameDataSys.SetBool(GameDataKey.isFirstPlay.ToString(), false);
             GameDataSys.SetString(GameDataKey.configVersion.ToString(), Config.appVersion);
@@ -179,7 +179,7 @@ public class GUIHomePage : MonoBehaviour
         }
 
         // RefreshEvent may replace the corner and quit images at any time after this.
-        RecommendModel.Init((RecommendModel.RefreshHandle)RefreshEvent);
+        RecommendModel.Init(RefreshEvent);
     }
 
     void RefreshEvent(Texture2D recommend1, Texture2D recommend2)

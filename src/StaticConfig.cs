@@ -233,7 +233,7 @@ public class StaticConfig : MonoBehaviour
             nameString = "Name_en";
             descriptionString = "Description_en";
         }        
-        string resourceString = Resources.Load("Config/StaticConfig").ToString() as string;
+        string resourceString = Resources.Load("Config/StaticConfig").ToString();
         resourceString = StringEncryption.Decrypt(resourceString, decryptKey);
         XDocument configFile = XDocument.Parse(resourceString);
         XElement motoRoot = configFile.Root.Element("moto");
@@ -363,7 +363,7 @@ public class StaticConfig : MonoBehaviour
         priceString = "PriceUSD";
         priceAllString = "PriceAllUSD";
          
-        resourceString = Resources.Load("Config/PlatformConfig").ToString() as string;
+        resourceString = Resources.Load("Config/PlatformConfig").ToString();
         resourceString = StringEncryption.Decrypt(resourceString, decryptKey);
         configFile = XDocument.Parse(resourceString);
         motoRoot = configFile.Root.Element("moto");

@@ -62,8 +62,7 @@ public class StringEncryption
             TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider();
             MD5CryptoServiceProvider hashMD5 = new MD5CryptoServiceProvider();
             byte[] byteHash, byteBuff;
-            string strTempKey = strKey;
-            byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strTempKey));
+            byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strKey));
             hashMD5.Clear();
             hashMD5 = null;
             des.Key = byteHash;
@@ -91,8 +90,7 @@ public class StringEncryption
             TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider();
             MD5CryptoServiceProvider hashMD5 = new MD5CryptoServiceProvider();
             byte[] byteHash, byteBuff;
-            string strTempKey = strKey;
-            byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strTempKey));
+            byteHash = hashMD5.ComputeHash(Encoding.ASCII.GetBytes(strKey));
             hashMD5.Clear();
             hashMD5 = null;
             des.Key = byteHash;
