@@ -80,7 +80,7 @@ public class GUISelectRoad : MonoBehaviour
         car_btn_buy_normal.active.background = Resources.Load(Config.texturesPath + "/Unlock/car_btn_buy_selected") as Texture2D;
         empiricalValueStyle.font = font;
         empiricalValueStyle.fontSize = (int)(35 * GUIConfig.scalingX);
-        empiricalValueStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        empiricalValueStyle.normal.textColor = Color.white;
         empiricalValueStyle.fontStyle = FontStyle.Italic;
         empiricalValueStyle.alignment = TextAnchor.MiddleCenter;
 
@@ -88,19 +88,19 @@ public class GUISelectRoad : MonoBehaviour
         nameStyle.font = font;
         // Chinese text gets a larger size here and in descStyle.
         nameStyle.fontSize = (int)((Config.isChineseLanguage ? 44 : 38) * GUIConfig.scalingX);
-        nameStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        nameStyle.normal.textColor = Color.white;
         nameStyle.alignment = TextAnchor.MiddleCenter;
         nameStyle.wordWrap = true;
 
         unlockTitle.font = font;
         unlockTitle.fontSize = (int)(44 * GUIConfig.scalingX);
-        unlockTitle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        unlockTitle.normal.textColor = Color.white;
         unlockTitle.fontStyle = FontStyle.Italic;
         unlockTitle.alignment = TextAnchor.MiddleCenter;
 
         unlockStyle.font = font;
         unlockStyle.fontSize = (int)(36 * GUIConfig.scalingX);
-        unlockStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        unlockStyle.normal.textColor = Color.white;
         unlockStyle.fontStyle = FontStyle.Italic;
         // Chinese text has no spaces, so word wrap is left off for it.
         if (!Config.isChineseLanguage)
@@ -110,19 +110,19 @@ public class GUISelectRoad : MonoBehaviour
 
         descStyle.font = font;
         descStyle.fontSize = (int)((Config.isChineseLanguage ? 36 : 32) * GUIConfig.scalingX);
-        descStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        descStyle.normal.textColor = Color.white;
         descStyle.fontStyle = FontStyle.Italic;
         descStyle.wordWrap = true;
         descStyle.alignment = TextAnchor.MiddleLeft;
 
         awardStyle.font = font;
         awardStyle.fontSize = (int)(32 * GUIConfig.scalingX);
-        awardStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        awardStyle.normal.textColor = Color.white;
         awardStyle.fontStyle = FontStyle.Italic;
 
         classStyle.font = font;
         classStyle.fontSize = (int)(28 * GUIConfig.scalingX);
-        classStyle.normal.textColor = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+        classStyle.normal.textColor = Color.white;
         classStyle.alignment = TextAnchor.MiddleCenter;
     }
 
@@ -157,7 +157,7 @@ public class GUISelectRoad : MonoBehaviour
     {
         // The first track is always unlocked. GUISelect relies on this so that it never shifts by
         // -1.
-        Config.roadLockStatus = Config.roadLockStatus | 1;
+        Config.roadLockStatus |= 1;
         Config.selectedRoad = GameDataSys.GetInt(GameDataKey.selectedRoad.ToString(), 0);
         selectedRoad = Config.selectedRoad;
         ChangeRoad();
