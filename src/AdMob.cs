@@ -11,7 +11,7 @@ public class AdMob : MonoBehaviour
 	private const string iosPublisherId = "YOUR_IOS_PUBLISHER_ID";
 	private float showInterstitialTime = float.MaxValue;
 #endif
-	private static float isShowAdWhileIdle = -1f;
+	private static float showAdAfterSeconds = -1f;
 	
 	void Awake ()
 	{
@@ -34,10 +34,10 @@ public class AdMob : MonoBehaviour
 	void Update ()
 	{
 #if UNITY_ANDROID
-		if (isShowAdWhileIdle > 0)
+		if (showAdAfterSeconds > 0)
 		{
-			showInterstitialTime = Time.time + isShowAdWhileIdle;
-			isShowAdWhileIdle = -1f;
+			showInterstitialTime = Time.time + showAdAfterSeconds;
+			showAdAfterSeconds = -1f;
 		}
 		
 		if (Time.time > showInterstitialTime)
@@ -53,7 +53,7 @@ public class AdMob : MonoBehaviour
 	/// </summary>
 	public static void ShowAdAfterTime(float fSeconds)
 	{
-		isShowAdWhileIdle = fSeconds;
+		showAdAfterSeconds = fSeconds;
 	}
 	
 #if UNITY_ANDROID

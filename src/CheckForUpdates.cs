@@ -30,11 +30,11 @@ public class CheckForUpdates : MonoBehaviour
     {
 		WebClient wc = new WebClient();
 		wc.Encoding = System.Text.Encoding.UTF8;
-		wc.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wc_OpenReadCompleted);
+		wc.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wc_DownloadStringCompleted);
 		wc.DownloadStringAsync(new System.Uri(uriString));
     }
 
-	private static void wc_OpenReadCompleted(object sender,DownloadStringCompletedEventArgs e)
+	private static void wc_DownloadStringCompleted(object sender,DownloadStringCompletedEventArgs e)
 	{
 		if(e.Error!=null)
 		{

@@ -117,16 +117,16 @@ public class EventListener : MonoBehaviour
             case ProductClass.Prop:
                 int missile = StaticConfig.Prop[product.Index].MissileCount;
                 int nitrogen = StaticConfig.Prop[product.Index].NitrogenCount;
-                int GamecountKey;
-                GamecountKey = GameDataSys.GetInt(GameDataKey.missileCount.ToString(), 0);
-                GamecountKey += missile;
-                Config.missileCount = GamecountKey;
-                GameDataSys.SetInt(GameDataKey.missileCount.ToString(), GamecountKey);
+                int count;
+                count = GameDataSys.GetInt(GameDataKey.missileCount.ToString(), 0);
+                count += missile;
+                Config.missileCount = count;
+                GameDataSys.SetInt(GameDataKey.missileCount.ToString(), count);
 
-                GamecountKey = GameDataSys.GetInt(GameDataKey.nitrogenCount.ToString(), 0);
-                GamecountKey += nitrogen;
-                Config.nitrogenCount = GamecountKey;
-                GameDataSys.SetInt(GameDataKey.nitrogenCount.ToString(), GamecountKey);
+                count = GameDataSys.GetInt(GameDataKey.nitrogenCount.ToString(), 0);
+                count += nitrogen;
+                Config.nitrogenCount = count;
+                GameDataSys.SetInt(GameDataKey.nitrogenCount.ToString(), count);
 
                 GUIShowInfo.Show(string.Format(Language.buyPropScuess, product.Name), true);
                 break;

@@ -78,31 +78,31 @@ public class EventListenerIAB : MonoBehaviour
 		GUISelectRoad.UnlockedRoad();
 		GameDataSys.Flush();
 		
-		string stringTemp = "";
+		string buyKey = "";
 		float price = 0;
 		switch(product.ProductClass)
 		{
 			case ProductClass.Moto:
-				stringTemp = "Moto_" + product.Index.ToString();
+				buyKey = "Moto_" + product.Index.ToString();
 				price = StaticConfig.Moto[product.Index].Price;
 				break;
 			case ProductClass.Road:
 			case ProductClass.RoadOne:
-				stringTemp = "Road_" + product.Index.ToString();
+				buyKey = "Road_" + product.Index.ToString();
 				price = StaticConfig.Road[product.Index].Price;
 				break;
 			case ProductClass.RoadAll:
-				stringTemp = "Road_88";
+				buyKey = "Road_88";
 				price = StaticConfig.RoadAll.Price;
 				break;
 			case ProductClass.Prop:
-				stringTemp = "Props_" + (product.Index + 1 ).ToString();
+				buyKey = "Props_" + (product.Index + 1 ).ToString();
 				price = StaticConfig.Prop[product.Index].Price;
 				break;
 		}
 		
 		RecordBuyToHZ gameRecordBuy = GameObject.Find("Main Camera").GetComponent<RecordBuyToHZ>();
 		
-		gameRecordBuy.RecordOrderToHZ(transactionId, price.ToString(), stringTemp);
+		gameRecordBuy.RecordOrderToHZ(transactionId, price.ToString(), buyKey);
 	}
 }

@@ -96,17 +96,17 @@ public class GameDeployment
 		Transform m_WaypointsContainer = objRoad.transform.FindChild ("waypoints");
 		Transform[] m_Waypoints = m_WaypointsContainer.GetComponentsInChildren<Transform> ();
 		
-		float temp = -1000;
+		float highestY = -1000;
 		foreach(Transform t in m_Waypoints)
 		{
 			if(m_WaypointsContainer==t)
 				continue;
-			if(t.position.y > temp)
+			if(t.position.y > highestY)
 			{ 
-				temp = t.position.y;
+				highestY = t.position.y;
 			}
 		}
-		SmallMapPosition.highestPointY = temp;
+		SmallMapPosition.highestPointY = highestY;
 	}
 	
 	/// <summary>
@@ -273,7 +273,7 @@ public class GameDeployment
 	
 	private static void GetComputerMotoType()
 	{
-		int count;
+		int index;
 		List<int> remindDiff = new List<int>();
 		remindDiff.Add(0);
 		remindDiff.Add(1);
@@ -281,9 +281,9 @@ public class GameDeployment
 		for (int i = 0; i < 3; i++)
 		{
 			
-			count = UnityEngine.Random.Range(0, remindDiff.Count);
-			GenerateMotoType(remindDiff[count], StaticConfig.Road[Config.selectedRoad].Difficulty[remindDiff[count]]);
-			remindDiff.Remove(remindDiff[count]);
+			index = UnityEngine.Random.Range(0, remindDiff.Count);
+			GenerateMotoType(remindDiff[index], StaticConfig.Road[Config.selectedRoad].Difficulty[remindDiff[index]]);
+			remindDiff.Remove(remindDiff[index]);
 		}
 		
 		if(computerMotoType.Count!=computerMotoCount)

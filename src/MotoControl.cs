@@ -89,15 +89,15 @@ public class MotoControl : MonoBehaviour
 			gameObject.rigidbody.velocity = new Vector3(gameObject.rigidbody.velocity.x, 0, gameObject.rigidbody.velocity.z);
 		}
 
-		float motorWheel;
+		float steerInput;
 		if (Application.platform != RuntimePlatform.WindowsEditor && Application.platform != RuntimePlatform.OSXEditor)
 		{
-			motorWheel= Mathf.Clamp(Input.acceleration.x, -0.5f, 0.5f) ;
+			steerInput= Mathf.Clamp(Input.acceleration.x, -0.5f, 0.5f) ;
 			reverseValue = 0f;
 		}
 		else
 		{
-			motorWheel = Mathf.Clamp(Input.GetAxis("Horizontal"), -0.5f, 0.5f) ;
+			steerInput = Mathf.Clamp(Input.GetAxis("Horizontal"), -0.5f, 0.5f) ;
 			reverseValue = -1f * Mathf.Clamp(Input.GetAxis("Vertical"), -1f, 0);
 		}
 
@@ -128,7 +128,7 @@ public class MotoControl : MonoBehaviour
 			{
 				if (Nitrogen.aliveTime < 1f)
 				{
-					WheelF.steerAngle = motorWheel * steerMax * motoRateOfTurn * 0.8f;
+					WheelF.steerAngle = steerInput * steerMax * motoRateOfTurn * 0.8f;
 					if (SpeedMS < motoMaxSpeed + speedIncrease + 10f)
 					{
 						WheelR.motorTorque = motoAcceleration * motorMax * 8;
@@ -140,7 +140,7 @@ public class MotoControl : MonoBehaviour
 				}
 				else
 				{
-					WheelF.steerAngle = motorWheel * steerMax * motoRateOfTurn * 0.9f;
+					WheelF.steerAngle = steerInput * steerMax * motoRateOfTurn * 0.9f;
 					if (Nitrogen.leftTime < 0.5f)
 					{
 						if (SpeedMS > motoMaxSpeed + 5f)
@@ -160,7 +160,7 @@ public class MotoControl : MonoBehaviour
 			}
 			else
 			{
-                WheelF.steerAngle = motorWheel * steerMax * motoRateOfTurn;
+                WheelF.steerAngle = steerInput * steerMax * motoRateOfTurn;
 				
 				if (SpeedMS < motoMaxSpeed)
 				{

@@ -28,7 +28,7 @@ public class Overshield : MonoBehaviour
         leftTime = deadline - Time.time;
         aliveTime = 0;
 
-        bomp = false;
+        hasBombed = false;
         isBombing = false;
     }
 
@@ -71,11 +71,11 @@ public class Overshield : MonoBehaviour
             aliveTime = Time.time - startTime;
             transform.Rotate(0, 500 * Time.deltaTime, 0);
 
-            if (leftTime < 4 && !bomp)
+            if (leftTime < 4 && !hasBombed)
             {
                 isBombing = true;
                 isZoomIn = true;
-                bomp = true;
+                hasBombed = true;
             }
         }
     }
@@ -86,7 +86,7 @@ public class Overshield : MonoBehaviour
     }
 
     private static float startTime; //开始时间
-    private static bool bomp;
+    private static bool hasBombed;
     private static bool isBombing;
     private bool isZoomIn = true;
 }
