@@ -96,20 +96,20 @@ public class EventListener : MonoBehaviour
         switch(product.ProductClass)
         {
             case ProductClass.Moto:
-                Config.motoLockStatus |= (1 << product.Index);
+                Config.motoLockStatus |= (1 << (product.Index & 31));
                 GameDataSys.SetInt(GameDataKey.motoLockStatus.ToString(), Config.motoLockStatus);
                 GUIShowInfo.Show(string.Format(Language.buyMotoScuess, product.Name), true);
                 break;
 			case ProductClass.Road:
 			case ProductClass.RoadOne:
-                Config.roadLockStatus |= (1 << product.Index);
+                Config.roadLockStatus |= (1 << (product.Index & 31));
                 GUIShowInfo.Show(string.Format(Language.buyRoadScuess, product.Name), true);
                 GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
                 break;
             case ProductClass.RoadAll:
                 for (int i = 0; i < StaticConfig.roadCount; i++)
                 {
-                    Config.roadLockStatus |= (1 << i);
+                    Config.roadLockStatus |= (1 << (i & 31));
                 }
                 GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
                 GUIShowInfo.Show(Language.buyAllRoadScuess, true);
@@ -117,16 +117,16 @@ public class EventListener : MonoBehaviour
             case ProductClass.Prop:
                 int missile = StaticConfig.Prop[product.Index].MissileCount;
                 int nitrogen = StaticConfig.Prop[product.Index].NitrogenCount;
-                int count;
-                count = GameDataSys.GetInt(GameDataKey.missileCount.ToString(), 0);
-                count += missile;
-                Config.missileCount = count;
-                GameDataSys.SetInt(GameDataKey.missileCount.ToString(), count);
+                int GamecountKey;
+                GamecountKey = GameDataSys.GetInt(GameDataKey.missileCount.ToString(), 0);
+                GamecountKey += missile;
+                Config.missileCount = GamecountKey;
+                GameDataSys.SetInt(GameDataKey.missileCount.ToString(), GamecountKey);
 
-                count = GameDataSys.GetInt(GameDataKey.nitrogenCount.ToString(), 0);
-                count += nitrogen;
-                Config.nitrogenCount = count;
-                GameDataSys.SetInt(GameDataKey.nitrogenCount.ToString(), count);
+                GamecountKey = GameDataSys.GetInt(GameDataKey.nitrogenCount.ToString(), 0);
+                GamecountKey += nitrogen;
+                Config.nitrogenCount = GamecountKey;
+                GameDataSys.SetInt(GameDataKey.nitrogenCount.ToString(), GamecountKey);
 
                 GUIShowInfo.Show(string.Format(Language.buyPropScuess, product.Name), true);
                 break;

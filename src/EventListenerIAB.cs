@@ -21,10 +21,11 @@ public class EventListenerIAB : MonoBehaviour
 			GUIShowInfo.Show(Language.buyFailed, true);
 			return;
 		}
-		string[] itemAndOrder = info.Split('|');
-		string productId = itemAndOrder[0];
-		string transactionId = itemAndOrder[1];
+		string[] strTemp = info.Split('|');
+		string orderNumber = strTemp[0];
+		string transactionId = strTemp[1];
 		
+		string productId = orderNumber;
 		if (Debug.isDebugBuild)
 		{
 			productId = Config.currentBuyProductId;
@@ -39,20 +40,20 @@ public class EventListenerIAB : MonoBehaviour
 		switch (product.ProductClass)
 		{
 		case ProductClass.Moto:
-			Config.motoLockStatus |= 1 << product.Index;
+			Config.motoLockStatus |= 1 << (product.Index & 0x1f);
 			GameDataSys.SetInt(GameDataKey.motoLockStatus.ToString(), Config.motoLockStatus);
 			GUIShowInfo.Show(string.Format(Language.buyMotoScuess, product.Name), true);
 			break;
 		case ProductClass.Road:
 		case ProductClass.RoadOne:
-			Config.roadLockStatus |= 1 << product.Index;
+			Config.roadLockStatus |= 1 << (product.Index & 0x1f);
 			GUIShowInfo.Show(string.Format(Language.buyRoadScuess, product.Name), true);
 			GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
 			break;
 		case ProductClass.RoadAll:
 			for (int i = 0; i < StaticConfig.roadCount; i++)
 			{
-				Config.roadLockStatus |= 1 << i;
+				Config.roadLockStatus |= 1 << (i & 0x1f);
 			}
 			GameDataSys.SetInt(GameDataKey.roadLockStatus.ToString(), Config.roadLockStatus);
 			GUIShowInfo.Show(Language.buyAllRoadScuess, true);
@@ -78,31 +79,31 @@ public class EventListenerIAB : MonoBehaviour
 		GUISelectRoad.UnlockedRoad();
 		GameDataSys.Flush();
 		
-		string buyKey = "";
+		string stringTemp = "";
 		float price = 0;
 		switch(product.ProductClass)
 		{
 			case ProductClass.Moto:
-				buyKey = "Moto_" + product.Index.ToString();
+				stringTemp = "Moto_" + product.Index.ToString();
 				price = StaticConfig.Moto[product.Index].Price;
 				break;
 			case ProductClass.Road:
 			case ProductClass.RoadOne:
-				buyKey = "Road_" + product.Index.ToString();
+				stringTemp = "Road_" + product.Index.ToString();
 				price = StaticConfig.Road[product.Index].Price;
 				break;
 			case ProductClass.RoadAll:
-				buyKey = "Road_88";
+				stringTemp = "Road_88";
 				price = StaticConfig.RoadAll.Price;
 				break;
 			case ProductClass.Prop:
-				buyKey = "Props_" + (product.Index + 1 ).ToString();
+				stringTemp = "Props_" + (product.Index + 1 ).ToString();
 				price = StaticConfig.Prop[product.Index].Price;
 				break;
 		}
 		
 		RecordBuyToHZ gameRecordBuy = GameObject.Find("Main Camera").GetComponent<RecordBuyToHZ>();
 		
-		gameRecordBuy.RecordOrderToHZ(transactionId, price.ToString(), buyKey);
+		gameRecordBuy.RecordOrderToHZ(transactionId, price.ToString(), stringTemp);
 	}
 }

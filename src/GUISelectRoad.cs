@@ -157,7 +157,7 @@ public class GUISelectRoad : MonoBehaviour
     {
         // The first track is always unlocked. GUISelect relies on this so that it never shifts by
         // -1.
-        Config.roadLockStatus |= 1;
+        Config.roadLockStatus = Config.roadLockStatus | 1;
         Config.selectedRoad = GameDataSys.GetInt(GameDataKey.selectedRoad.ToString(), 0);
         selectedRoad = Config.selectedRoad;
         ChangeRoad();
